@@ -97,7 +97,7 @@ public class TetrisScript : MonoBehaviour
         Box.SetPosition(11, new Vector3(boundingbox.x, height - .5f, boundingbox.z));
         Box.SetPosition(12, new Vector3(boundingbox.x, height - .5f, depth - .5f));
         Box.SetPosition(13, new Vector3(boundingbox.x, boundingbox.y, depth - .5f));
-        Box.SetPosition(14, new Vector3(width - .5f, boundingbox.y, boundingbox.z));
+        Box.SetPosition(14, new Vector3(width - .5f, boundingbox.y, depth - .5f));
         Box.SetPosition(15, new Vector3(width - .5f, boundingbox.y, depth - .5f));
         Box.SetPosition(16, new Vector3(width - .5f, height - .5f, depth - .5f));
         //Calculates the floors position based on width and depth
