@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -117,8 +116,8 @@ public class Scene
     /// <summary>
     /// The names of the piece objects in the scene.
     /// </summary>
-    public List<string> Pieces()
+    public string[] Pieces()
     {
-        return new List<GameObject>(GameObject.FindGameObjectsWithTag("Piece")).ConvertAll(piece => piece.name);
+        return System.Array.ConvertAll(GameObject.FindGameObjectsWithTag("Piece"), piece => piece.name);
     }
 }

@@ -39,9 +39,12 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             List<MonoBehaviour> behaviours = GameObject.scene.SelectMany(obj => obj.components).OfType<MonoBehaviour>().ToList();
-            foreach (MonoBehaviour behaviour in behaviours.Where(started.Add))
+            foreach (MonoBehaviour behaviour in behaviours)
             {
-                Send(behaviour, "Start");
+                if (started.Add(behaviour))
+                {
+                    Send(behaviour, "Start");
+                }
             }
             foreach (MonoBehaviour behaviour in behaviours)
             {
