@@ -120,12 +120,12 @@ public class TetrisScript : MonoBehaviour
         //Main Logic, if in the menu, skip all that.
         if(MS.State == "Reset")
         {
-            // Clears up to width*height*depth objects tagged "Piece", one per pass. The grid and
-            // the active list are rebuilt on every pass, which has the same result as doing it
-            // once.
+            // Clears up to width*height*depth objects tagged "Piece", one per pass; each is
+            // destroyed at once, so the next pass finds another. The grid and the active list are
+            // rebuilt on every pass, which has the same result as doing it once.
             for(int i =0; i<height*width*depth; i++)
             {
-                Destroy(GameObject.FindWithTag("Piece"));
+                DestroyImmediate(GameObject.FindWithTag("Piece"));
                 Grid = new bool[width, height, depth];
                 ActivePieces.Clear();
             }
@@ -517,12 +517,12 @@ public class TetrisScript : MonoBehaviour
                         //Change rendering depending on setting
                         if (!MS.TMC)
                         {
-                            // Objects are only made for active cells and for the origin cell;
-                            // landed cells keep the objects made while they were falling.
+                            // Objects are made for every occupied cell that has none, so a
+                            // landed cell that a row clear moves down into an empty cell is seen.
                             if(i == 0 && j == 0 && k == 0)
                             {
                                 Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
-                            }else if (ActivePieces.Contains(new Vector3(i,j,k)))
+                            }else
                             {
                                 Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
                             }                       
@@ -535,7 +535,7 @@ public class TetrisScript : MonoBehaviour
                             {
                                 Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
                             }
-                            else if (ActivePieces.Contains(new Vector3(i, j, k)))
+                            else
                             {
                                 Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
                             }

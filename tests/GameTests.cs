@@ -173,6 +173,8 @@ public class GameTests
         }
         grid[0, 1, 0] = true;
         grid[1, 0, 3] = true;
+        // A block over a gap, which the clear below moves down into the empty cell.
+        grid[2, 2, 0] = true;
         int score = TetrisScript.score;
         Lay(scene, At(3, 0, 0), At(4, 0, 0));
         scene.Wait(1);
@@ -182,6 +184,9 @@ public class GameTests
         Assert.False(grid[0, 1, 0]);
         Assert.False(grid[4, 0, 0] || grid[4, 0, 2] || grid[2, 0, 0]);
         Assert.True(grid[1, 0, 3]);
+        Assert.True(grid[2, 1, 0] && !grid[2, 2, 0]);
+        Assert.Contains("PeiceAt 2,1,0", scene.Pieces());
+        Assert.DoesNotContain("PeiceAt 2,2,0", scene.Pieces());
         Assert.NotEmpty(scene.Tetris.ActivePieces);
         Assert.All(scene.Tetris.ActivePieces, cell => Assert.Equal(8, cell.y));
     }

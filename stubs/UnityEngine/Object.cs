@@ -40,6 +40,14 @@ namespace UnityEngine
             obj.destroyed = true;
             GameObject.scene.Remove(obj as GameObject);
         }
+
+        /// <summary>
+        /// The stand-in's Destroy already removes the object at once.
+        /// </summary>
+        public static void DestroyImmediate(Object obj)
+        {
+            Destroy(obj);
+        }
     }
 
     public class GameObject : Object
