@@ -519,26 +519,13 @@ public class TetrisScript : MonoBehaviour
                         {
                             // Objects are made for every occupied cell that has none, so a
                             // landed cell that a row clear moves down into an empty cell is seen.
-                            if(i == 0 && j == 0 && k == 0)
-                            {
-                                Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
-                            }else
-                            {
-                                Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
-                            }                       
+                            Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
                         }else
                         {
                             // With TMC on, each occupied cell picks a new random colour, which
                             // also changes the light's colour on the next step.
                             activepeicescolor = Random.ColorHSV(0f,1f,1f,1f,0.75f,1);
-                            if (i == 0 && j == 0 && k == 0)
-                            {
-                                Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
-                            }
-                            else
-                            {
-                                Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
-                            }
+                            Render(new Vector3(i, j, k), Vector3.zero, activepeicescolor);
                         }
                     }
                 }
