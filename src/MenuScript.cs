@@ -69,7 +69,7 @@ public class MenuScript : MonoBehaviour
 				State = "Running";
 				// Clearing the stored angles stops Rotating from snapping back to the last view
 				// once it is unlocked.
-				Rot.transform.eulerAngles = new Vector3(0,0,0);
+				Rot.transform.eulerAngles = Vector3.zero;
 				Rot.GetComponent<Rotating>().x = 0;
 				Rot.GetComponent<Rotating>().y = 0;
 			}

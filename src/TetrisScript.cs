@@ -101,11 +101,11 @@ public class TetrisScript : MonoBehaviour
         Box.SetPosition(15, new Vector3(width - .5f, boundingbox.y, depth - .5f));
         Box.SetPosition(16, new Vector3(width - .5f, height - .5f, depth - .5f));
         //Calculates the floors position based on width and depth
-        floore.transform.transform.position = new Vector3((width - 1) / 2.0f, -.44f, (depth - 1) / 2.0f);
+        floore.transform.position = new Vector3((width - 1) / 2.0f, -.44f, (depth - 1) / 2.0f);
         //Calculates the rotation positions position based on width height and depth
-        Rotpos.transform.transform.position = new Vector3((width - 1) / 2.0f, (height + 1) / 2, (depth - 1) / 2.0f);
+        Rotpos.transform.position = new Vector3((width - 1) / 2.0f, (height + 1) / 2, (depth - 1) / 2.0f);
         //Calculates the shoot position based on width height and depth
-        Shoot.transform.transform.position = new Vector3((width - 1) / 2.0f, (2f * height) / 2 + 3, (depth - 1) / 2.0f);
+        Shoot.transform.position = new Vector3((width - 1) / 2.0f, (2f * height) / 2 + 3, (depth - 1) / 2.0f);
         //scales floor
         floore.transform.localScale = new Vector3(width/10.0f, 1, depth/10.0f);
         // Both markers are centred on the box in x and z. Their heights use integer division, so
@@ -373,7 +373,6 @@ public class TetrisScript : MonoBehaviour
                     for (int i = 0; i < ActivePieces.Count; i++)
                     {
                         Vector3 avgpiece = GetAvgPeice(ActivePieces);
-                        Vector3 ap = ActivePieces[i];
                         int nx = (int)ActivePieces[i].x - (int)avgpiece.x;
                         int ny = (int)ActivePieces[i].y - (int)avgpiece.y;
                         int nz = (int)ActivePieces[i].z - (int)avgpiece.z;
@@ -483,7 +482,7 @@ public class TetrisScript : MonoBehaviour
                     }
                 }
                 //Otherwise remains stationary
-                movement = new Vector3(0,0,0);
+                movement = Vector3.zero;
             }
             //Activate blocks indicated, active peices already handles clamping
             for (int i = 0; i < ActivePieces.Count; i++)
@@ -563,7 +562,7 @@ public class TetrisScript : MonoBehaviour
             b = true;
         }else if (Grid[(int)tpos.x, (int)tpos.y, (int)tpos.z])
         {
-            if (ActivePieces.Contains(new Vector3(tpos.x, tpos.y, tpos.z)))
+            if (ActivePieces.Contains(tpos))
             {
                 
             }else
@@ -643,9 +642,9 @@ public class TetrisScript : MonoBehaviour
         int randomPeice = Random.Range(0, 5);
         // Pieces spawn on the top layer near the middle. Some shapes reach to x+2 or z+2, so
         // narrow grids can place cells outside the bounds.
-        int x = (int)Mathf.RoundToInt(Grid.GetLength(0) / 2);
-        int y = (int)Grid.GetLength(1) - 1;
-        int z = (int)Mathf.RoundToInt(Grid.GetLength(2) / 2);
+        int x = Mathf.RoundToInt(Grid.GetLength(0) / 2);
+        int y = Grid.GetLength(1) - 1;
+        int z = Mathf.RoundToInt(Grid.GetLength(2) / 2);
         if(randomPeice == 0)
         {
             //L Peice x==z
