@@ -45,10 +45,10 @@ public class MenuScript : MonoBehaviour
     }
 	void OnGUI()
 	{
-		float S = Screen.width/2;
-		float T = Screen.height/2;
-		float Z = Screen.width;
-		float X = Screen.height;
+		float halfwidth = Screen.width/2;
+		float halfheight = Screen.height/2;
+		float width = Screen.width;
+		float height = Screen.height;
 		if(start>3)
 		{
 			// Alpha goes from 1 at start 5 to 0 at start 3. For example, start 4 gives 0.5.
@@ -64,7 +64,7 @@ public class MenuScript : MonoBehaviour
 			Rot.GetComponent<Rotating>().rotlock = true;
 			Cursor.lockState = CursorLockMode.None; 
 			Rot.transform.Rotate(new Vector3(0,-Time.deltaTime*10,0));
-			if (GUI.Button(new Rect(S - Z/5/2,T - X/5/2, Z/5, X/5), Starttex, GUIStyle.none))
+			if (GUI.Button(new Rect(halfwidth - width/5/2,halfheight - height/5/2, width/5, height/5), Starttex, GUIStyle.none))
 			{
 				State = "Running";
 				// Clearing the stored angles stops Rotating from snapping back to the last view
@@ -73,7 +73,7 @@ public class MenuScript : MonoBehaviour
 				Rot.GetComponent<Rotating>().x = 0;
 				Rot.GetComponent<Rotating>().y = 0;
 			}
-			if (GUI.Button(new Rect(S - Z/10/2, T - X/10/2+X/8, Z/10, X/10), Settingstex, GUIStyle.none))
+			if (GUI.Button(new Rect(halfwidth - width/10/2, halfheight - height/10/2+height/8, width/10, height/10), Settingstex, GUIStyle.none))
 			{
 				State = "Settings";
 			}
@@ -86,13 +86,13 @@ public class MenuScript : MonoBehaviour
 			Texture boton;
 			if(sound == true) boton = Soundontex;
 			else boton = Soundofftex;
-			if (GUI.Button(new Rect(S - Z/6/2,T - X/6/2 - X/10, Z/6, X/8), Exittex, GUIStyle.none))
+			if (GUI.Button(new Rect(halfwidth - width/6/2,halfheight - height/6/2 - height/10, width/6, height/8), Exittex, GUIStyle.none))
 			{
 				State = "Menu";
 			}
-			sound = GUI.Toggle(new Rect(S - Z/6/2,T - X/8/2 +X*0, Z/6, X/8), sound, boton, GUIStyle.none);
-			TMC = GUI.Toggle(new Rect(S - Z/6/2,T - X/8/2+X/4, Z/6, X/8), TMC, TMCModetex, GUIStyle.none);
-			locky  = GUI.Toggle(new Rect(S - Z/6/2,T - X/8/2+X/8, Z/6, X/8), locky, Ylock, GUIStyle.none);
+			sound = GUI.Toggle(new Rect(halfwidth - width/6/2,halfheight - height/8/2 +height*0, width/6, height/8), sound, boton, GUIStyle.none);
+			TMC = GUI.Toggle(new Rect(halfwidth - width/6/2,halfheight - height/8/2+height/4, width/6, height/8), TMC, TMCModetex, GUIStyle.none);
+			locky  = GUI.Toggle(new Rect(halfwidth - width/6/2,halfheight - height/8/2+height/8, width/6, height/8), locky, Ylock, GUIStyle.none);
 			Cursor.lockState = CursorLockMode.None; 
 		}
 		if (State == "Running")
@@ -105,8 +105,8 @@ public class MenuScript : MonoBehaviour
 			Rot.GetComponent<Rotating>().rotlock = true;
 			Rot.transform.Rotate(new Vector3(0,-Time.deltaTime*10,0));
 			Cursor.lockState = CursorLockMode.None;
-			GUI.Label(new Rect(S-Z/10/2,T - X/10/2 + X/7, Z/10, X/10),TetrisScript.score.ToString());
-			if (GUI.Button(new Rect(S - Z/10/2, T - X/10/2+X/8, Z/10, X/10), Exittex, GUIStyle.none))
+			GUI.Label(new Rect(halfwidth-width/10/2,halfheight - height/10/2 + height/7, width/10, height/10),TetrisScript.score.ToString());
+			if (GUI.Button(new Rect(halfwidth - width/10/2, halfheight - height/10/2+height/8, width/10, height/10), Exittex, GUIStyle.none))
 			{
 				State = "Reset";
 			}
@@ -122,7 +122,7 @@ public class MenuScript : MonoBehaviour
 			Rot.GetComponent<Rotating>().rotlock = true;
 			Rot.transform.Rotate(new Vector3(0,-Time.deltaTime*10,0));
 			Cursor.lockState = CursorLockMode.None; 
-			if (GUI.Button(new Rect(S - Z/10/2, T - X/10/2+X/8, Z/10, X/10), Exittex, GUIStyle.none))
+			if (GUI.Button(new Rect(halfwidth - width/10/2, halfheight - height/10/2+height/8, width/10, height/10), Exittex, GUIStyle.none))
 			{
 				State = "Reset";
 			}

@@ -443,18 +443,18 @@ public class TetrisScript : MonoBehaviour
                 {
                     // This flag is true when the move is allowed; a blocked or out-of-range cell
                     // sets it to false.
-                    bool conflict = true;
+                    bool allowed = true;
                     //For all positions in active peices
                     for (int i = 0; i < ActivePieces.Count; i++)
                     {
                         //Check if the moved position is blocked, if so the move is not made
                         if (PeiceConflict(ActivePieces[i] + movement))
                         {
-                            conflict = false;
+                            allowed = false;
                         }
                     }
                     //shift all of those by the movement
-                    if (conflict)
+                    if (allowed)
                     {
                         if (MS.sound)
                         {
@@ -467,10 +467,10 @@ public class TetrisScript : MonoBehaviour
                             int gz = (int)ActivePieces[i].z;
                             int nx = (int)movement.x + gx;
                             int nz = (int)movement.z + gz;
-                            int nygo = (int)movement.y + gy;
+                            int ny = (int)movement.y + gy;
                             Grid[gx, gy, gz] = false;
-                            Grid[nx, nygo, nz] = true;
-                            ActivePieces[i] = new Vector3(nx, nygo, nz);
+                            Grid[nx, ny, nz] = true;
+                            ActivePieces[i] = new Vector3(nx, ny, nz);
                         }
                     }
                     else
